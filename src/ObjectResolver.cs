@@ -1,7 +1,7 @@
 using SearchForWorkitemsChanges.ExternalActions;
 using System.Collections.Generic;
 using System.Configuration;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Practices.Unity.Configuration;
 namespace SearchForWorkitemsChanges
 {

@@ -131,7 +131,7 @@ namespace SearchForWorkitemsChanges
             return versionControlServer.GetItems(new ItemSpec(currentBaseItemPath, recursionType),
                                                         VersionSpec.Latest,
                                                         DeletedState.NonDeleted, ItemType.Folder,
-                                                        GetItemsOptions.Unsorted).Items.Where(i => !IsBasePath(i)).ToList();
+                                                        GetItemsOptions.Unsorted | GetItemsOptions.IncludeBranchInfo).Items.Where(i => !IsBasePath(i)).ToList();
         }
 
         /// <summary>

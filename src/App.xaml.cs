@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace SearchForWorkitemsChanges
+{
+    public partial class App : Application
+    {
+    }
+}
