@@ -18,14 +18,12 @@ namespace Microsoft.TeamFoundation.Client
         public TfsTeamProjectCollection(Uri uri)
         {
             this.Uri = uri;
-            this.Document = XDocument.Load(uri.LocalPath);
-            var workItemStore = new WorkItemStore(this.Document);
-            this.services = new object[] { workItemStore, new VersionControlServer(this.Document, workItemStore) };
+            var document = XDocument.Load(uri.LocalPath);
+            var workItemStore = new WorkItemStore(document);
+            this.services = new object[] { workItemStore, new VersionControlServer(document, workItemStore) };
         }
 
         public Uri Uri { get; }
-
-        internal XDocument Document { get; }
 
         public T GetService<T>() => this.services.OfType<T>().First();
     }
