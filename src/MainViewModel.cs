@@ -77,9 +77,7 @@ namespace SearchForWorkitemsChanges
             this.TfsInfoProvider.ChooseNewTeamProjectCollection();
             // GetFolders needs a project; the types come out empty without one.
             this.Folders = (this.TfsInfoProvider.CurrentProject == null ? new Item[0] : this.TfsInfoProvider.GetFolders())
-                .Select(i => i.IsBranch
-                    ? (TfsItemLazyLoader)new BranchLazyLoader(this.TfsInfoProvider, i)
-                    : new FolderLazyLoader(this.TfsInfoProvider, i)).ToList();
+                .Select(i => TfsItemLazyLoader.Create(this.TfsInfoProvider, i)).ToList();
             this.WorkItemTypes = this.TfsInfoProvider.GetWorkItemTypes().Select(t => new SelectableItem<string>(t)).ToList();
         }
 

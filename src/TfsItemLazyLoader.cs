@@ -85,18 +85,22 @@ namespace SearchForWorkitemsChanges
                   // folders are listed.
                   foreach (var childItem in tfsInfoProvider.GetFolders(mySelf.ServerItem))
                   {
-                      // The concrete subclass decides which template
-                      // BranchOrFolderTemplateSelector applies.
-                      if (childItem.IsBranch)
-                      {
-                          Application.Current.Dispatcher.Invoke(new Action(() => currentChildren.Add(new BranchLazyLoader(tfsInfoProvider, childItem, this.mySelf))));
-                      }
-                      else
-                      {
-                          Application.Current.Dispatcher.Invoke(new Action(() => currentChildren.Add(new FolderLazyLoader(tfsInfoProvider, childItem, this.mySelf))));
-                      }
+                      Application.Current.Dispatcher.Invoke(new Action(() => currentChildren.Add(Create(tfsInfoProvider, childItem, this.mySelf))));
                   }
               });
+        }
+
+        /// <summary>
+        /// The node for an item: the concrete subclass decides which template
+        /// BranchOrFolderTemplateSelector applies.
+        /// </summary>
+        public static TfsItemLazyLoader Create(ITfsInfoProvider tfsInfoProvider, Item source, Item parent = null)
+        {
+            if (source.IsBranch)
+            {
+                return new BranchLazyLoader(tfsInfoProvider, source, parent);
+            }
+            return new FolderLazyLoader(tfsInfoProvider, source, parent);
         }
     }
 

@@ -32,7 +32,7 @@ namespace SearchForWorkitemsChanges.Tests
             var viewModel = new MainViewModel(provider);
             viewModel.ChooseProjectCommand.Execute(null);
             var root = viewModel.Folders.Single().MySelf;
-            viewModel.SelectedFolder = new BranchLazyLoader(provider, provider.GetFolders(root.ServerItem).First(i => i.IsBranch), root);
+            viewModel.SelectedFolder = TfsItemLazyLoader.Create(provider, provider.GetFolders(root.ServerItem).First(i => i.IsBranch), root);
             viewModel.From = new DateTime(2026, 3, 2);
             viewModel.To = new DateTime(2026, 3, 3);
             foreach (var type in viewModel.WorkItemTypes.Where(t => types.Contains(t.Item)))
