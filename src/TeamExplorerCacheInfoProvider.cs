@@ -50,14 +50,15 @@ namespace SearchForWorkitemsChanges
             {
                 _currentProject = value;
                 this.NotifyPropertyChanged(p => p.CurrentProject);
-                // Keeps the cached work item project in step with CurrentProject; stays unchanged
-                // when no name matches.
+                // Keeps the cached work item project in step with CurrentProject; null when no name
+                // matches.
                 if (_currentProject == null)
                 {
                     _currentProjectWorkItem = null;
                 }
                 else
                 {
+                    _currentProjectWorkItem = null;
                     WorkItemStore workItemStore = CurrentCollection.GetService<WorkItemStore>();
                     foreach (Project project in workItemStore.Projects)
                     {

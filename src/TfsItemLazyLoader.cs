@@ -83,9 +83,18 @@ namespace SearchForWorkitemsChanges
 
                   // The server query runs on a pool thread so the UI stays responsive while
                   // folders are listed.
-                  foreach (var childItem in tfsInfoProvider.GetFolders(mySelf.ServerItem))
+                  try
                   {
-                      Application.Current.Dispatcher.Invoke(new Action(() => currentChildren.Add(Create(tfsInfoProvider, childItem, this.mySelf))));
+                      foreach (var childItem in tfsInfoProvider.GetFolders(mySelf.ServerItem))
+                      {
+                          Application.Current.Dispatcher.Invoke(new Action(() => currentChildren.Add(Create(tfsInfoProvider, childItem, this.mySelf))));
+                      }
+                  }
+                  catch (Exception)
+                  {
+                      // A failed query must not end the program; the node is left unloaded so the
+                      // next read of Children tries again.
+                      areChildrenLoaded = false;
                   }
               });
         }
