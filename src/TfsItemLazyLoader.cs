@@ -13,7 +13,7 @@ namespace SearchForWorkitemsChanges
     /// </summary>
     abstract class TfsItemLazyLoader
     {
-        public TfsItemLazyLoader(ITfsInfoProvider tfsInfoProvider, Microsoft.TeamFoundation.VersionControl.Client.Item source, Microsoft.TeamFoundation.VersionControl.Client.Item parent = null)
+        public TfsItemLazyLoader(ITfsInfoProvider tfsInfoProvider, Item source, Item parent = null)
         {
             this.mySelf = source;
             this.currentChildren = new ObservableCollection<TfsItemLazyLoader>();
@@ -36,7 +36,7 @@ namespace SearchForWorkitemsChanges
         readonly ITfsInfoProvider tfsInfoProvider;
         
 
-        public Microsoft.TeamFoundation.VersionControl.Client.Item MySelf
+        public Item MySelf
         {
             get { return this.mySelf; }
         }
@@ -115,7 +115,7 @@ namespace SearchForWorkitemsChanges
 
     class BranchLazyLoader : TfsItemLazyLoader
     {
-        public BranchLazyLoader(ITfsInfoProvider tfsInfoProvider, Item source, Microsoft.TeamFoundation.VersionControl.Client.Item parent = null) : base(tfsInfoProvider, source, parent)
+        public BranchLazyLoader(ITfsInfoProvider tfsInfoProvider, Item source, Item parent = null) : base(tfsInfoProvider, source, parent)
         {
 
         }
@@ -124,7 +124,7 @@ namespace SearchForWorkitemsChanges
 
     class FolderLazyLoader : TfsItemLazyLoader
     {
-        public FolderLazyLoader(ITfsInfoProvider tfsInfoProvider, Item source, Microsoft.TeamFoundation.VersionControl.Client.Item parent = null) : base(tfsInfoProvider, source, parent)
+        public FolderLazyLoader(ITfsInfoProvider tfsInfoProvider, Item source, Item parent = null) : base(tfsInfoProvider, source, parent)
         {
 
         }
