@@ -54,17 +54,17 @@ namespace SearchForWorkitemsChanges
                 // matches.
                 if (_currentProject == null)
                 {
-                    _currentProjectWorkItem = null;
+                    _currentWorkItemProject = null;
                 }
                 else
                 {
-                    _currentProjectWorkItem = null;
+                    _currentWorkItemProject = null;
                     WorkItemStore workItemStore = CurrentCollection.GetService<WorkItemStore>();
                     foreach (Project project in workItemStore.Projects)
                     {
                         if (project.Name == CurrentProject.Name)
                         {
-                            _currentProjectWorkItem = project;
+                            _currentWorkItemProject = project;
                             break;
                         }
                     }
@@ -140,15 +140,15 @@ namespace SearchForWorkitemsChanges
         /// </summary>
         public IEnumerable<string> GetWorkItemTypes()
         {
-            if (_currentProjectWorkItem != null)
+            if (_currentWorkItemProject != null)
             {
-                foreach (WorkItemType workItemType in _currentProjectWorkItem.WorkItemTypes)
+                foreach (WorkItemType workItemType in _currentWorkItemProject.WorkItemTypes)
                 {
                     yield return workItemType.Name;
                 }
             }
         }
-        private Project _currentProjectWorkItem;
+        private Project _currentWorkItemProject;
         private ProjectInfo _currentProject;
         private TfsTeamProjectCollection _currentTeamCollection;
     }
