@@ -17,8 +17,7 @@ namespace SearchForWorkitemsChanges
         {
             using (var teamProjectPicker = new TeamProjectPicker(TeamProjectPickerMode.SingleProject, false))
             {
-                System.Windows.Forms.DialogResult result = teamProjectPicker.ShowDialog();
-                if (result == System.Windows.Forms.DialogResult.OK)
+                if (teamProjectPicker.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     Console.WriteLine("Selected Team Project Collection Uri: " + teamProjectPicker.SelectedTeamProjectCollection.Uri);
                     Console.WriteLine("Selected Projects:");
