@@ -49,15 +49,11 @@ namespace SearchForWorkitemsChanges
             {
                 _currentProject = value;
                 this.NotifyPropertyChanged(p => p.CurrentProject);
-                // Keeps the cached work item project in step with CurrentProject; null when no name
-                // matches.
-                if (_currentProject == null)
+                // Keeps the cached work item project in step with CurrentProject; null when there is
+                // no project or no name matches.
+                _currentWorkItemProject = null;
+                if (_currentProject != null)
                 {
-                    _currentWorkItemProject = null;
-                }
-                else
-                {
-                    _currentWorkItemProject = null;
                     WorkItemStore workItemStore = CurrentCollection.GetService<WorkItemStore>();
                     foreach (Project project in workItemStore.Projects)
                     {
